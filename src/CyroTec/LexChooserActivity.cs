@@ -23,7 +23,7 @@ namespace CyroTec {
 		LexChooserAdapter adapter;
 
 		public override int MenuItemId {
-			get { return Resource.Id.dictionary; }
+			get { return Resource.Id.menu_lex; }
 		}
 
 		protected override void OnCreate(Bundle bundle) {

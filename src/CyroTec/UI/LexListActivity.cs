@@ -49,7 +49,7 @@ namespace CyroTec.UI {
 		}
 
 		public override int MenuItemId {
-			get { return Resource.Id.dictionary; }
+			get { return Resource.Id.menu_lex; }
 		}
 
 		public override bool HasSearch {

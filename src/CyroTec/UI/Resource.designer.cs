@@ -96,6 +96,12 @@ namespace CyroTec.UI
 			
 			public const int ic_menu_star = 2130837523;
 			
+			public const int menu_icon_favorites = 2130837527;
+			
+			public const int menu_icon_info = 2130837528;
+			
+			public const int menu_icon_lex = 2130837526;
+			
 			public const int rounded_corners = 2130837524;
 			
 			public const int splash = 2130837525;
@@ -113,6 +119,8 @@ namespace CyroTec.UI
 		public class Id
 		{
 			
+			public const int ActionBarHomeButton = 2131296272;
+			
 			public const int dictionary = 2131296269;
 			
 			public const int favorites = 2131296266;
@@ -121,13 +129,29 @@ namespace CyroTec.UI
 			
 			public const int homeButtonRight = 2131296268;
 			
+			public const int HomeImage = 2131296276;
+			
 			public const int image = 2131296261;
 			
 			public const int info = 2131296271;
 			
 			public const int linearLayout1 = 2131296260;
 			
+			public const int ListListView = 2131296273;
+			
 			public const int listView = 2131296259;
+			
+			public const int ListViewItemSubtitle = 2131296275;
+			
+			public const int ListViewItemTitle = 2131296274;
+			
+			public const int menu_favorites = 2131296279;
+			
+			public const int menu_info = 2131296280;
+			
+			public const int menu_lex = 2131296278;
+			
+			public const int menu_search = 2131296281;
 			
 			public const int search = 2131296270;
 			
@@ -144,6 +168,8 @@ namespace CyroTec.UI
 			public const int titleLayout = 2131296257;
 			
 			public const int webView = 2131296267;
+			
+			public const int WebViewWebView = 2131296277;
 			
 			static Id()
 			{
@@ -162,13 +188,23 @@ namespace CyroTec.UI
 			
 			public const int Home = 2130903041;
 			
+			public const int HomeViewItem = 2130903052;
+			
+			public const int Info = 2130903053;
+			
 			public const int lex_chooser_list_item = 2130903042;
 			
 			public const int lex_list_item = 2130903043;
 			
+			public const int Lex = 2130903054;
+			
 			public const int LexList = 2130903044;
 			
 			public const int LexPage = 2130903045;
+			
+			public const int LexViewItem = 2130903056;
+			
+			public const int List = 2130903055;
 			
 			public const int simple_image_list_item = 2130903046;
 			
@@ -195,7 +231,7 @@ namespace CyroTec.UI
 		public class Menu
 		{
 			
-			public const int main = 2131230720;
+			public const int Main = 2131230720;
 			
 			static Menu()
 			{
@@ -213,6 +249,10 @@ namespace CyroTec.UI
 			public const int app_name = 2131099648;
 			
 			public const int delete_entry = 2131099650;
+			
+			public const int menu_home = 2131099651;
+			
+			public const int menu_remove = 2131099652;
 			
 			public const int search_hint = 2131099649;
 			

@@ -26,21 +26,23 @@ namespace Android.Graphics {
 	}
 
 	public class Bitmap {
-		internal readonly string Source;
-		internal readonly int Width, Height;
+		readonly string source;
 
 		internal Bitmap(string source, int width, int height) {
-			Source = source;
+			this.source = source;
 			Width = width;
 			Height = height;
 		}
 
+		public int Width { get; private set; }
+		public int Height { get; private set; }
+
 		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) {
-			return new Bitmap(src.Source, dstWidth, dstHeight);
+			return new Bitmap(src.source, dstWidth, dstHeight);
 		}
 
 		public override string ToString() {
-			return string.Format("{0} {1}x{2}", Source, Width, Height);
+			return string.Format("{0} {1}x{2}", source, Width, Height);
 		}
 	}
 }
@@ -101,8 +103,10 @@ namespace Android.Media {
 		}
 
 		public void Pause() {
-			position = CurrentPosition;
-			State = "paused";
+			if (State == "started") {
+				position = CurrentPosition;
+				State = "paused";
+			}
 		}
 
 		public void Stop() {

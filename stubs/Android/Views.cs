@@ -320,22 +320,24 @@ namespace Android.Widget {
 	}
 
 	public class ImageView : View {
-		string shows;
+		string resource;
 
 		public ImageView(Context context) : base(context) {
 		}
 
+		public Drawable Drawable { get; private set; }
+
 		public void SetImageResource(int resId) {
 			Device.Current.ResourceFile("drawable", resId, ".png");
-			shows = Device.Current.Name(resId);
+			resource = Device.Current.Name(resId);
 		}
 
 		public void SetImageDrawable(Drawable drawable) {
-			shows = ((BitmapDrawable)drawable).Bitmap.ToString();
+			Drawable = drawable;
 		}
 
 		internal override void Describe(List<string> lines) {
-			lines.Add("[" + shows + "]");
+			lines.Add("[" + (resource ?? ((BitmapDrawable)Drawable).Bitmap.ToString()) + "]");
 		}
 	}
 

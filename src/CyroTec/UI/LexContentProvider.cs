@@ -9,6 +9,7 @@ using Uri = Android.Net.Uri;
 
 namespace CyroTec.UI
 {
+    [ContentProvider(new string[] { "cyrotec.glossar.search" })]
     public class LexContentProvider : ContentProvider
     {
         public static readonly string ProviderName;
@@ -70,7 +71,8 @@ namespace CyroTec.UI
             switch (matcher.Match(uri))
             {
                 case 1:
-                    break;  // query all
+                    filter = string.Empty;  // query all
+                    break;
 
                 case 2:
                     rowId = Convert.ToInt32(uri.PathSegments.ElementAt(1)); // query single row

@@ -122,7 +122,7 @@ namespace StandIn {
 			if (Top == null) {
 				lines.Add("(the app has closed)");
 			} else {
-				lines.Add(string.Format("== {0}: {1} ==", Top.GetType().Name, Top.Title));
+				lines.Add(string.Format("== {0}: {1} =={2}", Top.GetType().Name, Top.Title, Landscape ? " (landscape)" : ""));
 				if (Top.ContentView != null) {
 					Top.ContentView.Describe(lines);
 				}

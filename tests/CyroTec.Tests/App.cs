@@ -18,7 +18,7 @@ namespace CyroTec.Tests
     {
         public static Device Start(string data = null)
         {
-            Environment.SetEnvironmentVariable("STANDIN_DATA", data ?? Directory.CreateTempSubdirectory().FullName);
+            Environment.SetEnvironmentVariable("STANDIN_DATA", data ?? NewDataFolder());
             foreach (string field in new[] { "dataSources", "favorites", "currentDataSource" })
             {
                 typeof(DataModel).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -26,6 +26,11 @@ namespace CyroTec.Tests
             Device device = new Device(typeof(SplashActivity).Assembly);
             device.Launch();
             return device;
+        }
+
+        public static string NewDataFolder()
+        {
+            return Path.Combine(AppContext.BaseDirectory, "test-data", Guid.NewGuid().ToString("N"));
         }
 
         public static string Run(this Device device, params string[] commands)

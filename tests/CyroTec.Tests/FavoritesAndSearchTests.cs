@@ -1,5 +1,3 @@
-using System.IO;
-
 using Android.App;
 using Android.Content;
 using CyroTec.UI;
@@ -33,7 +31,7 @@ namespace CyroTec.Tests
         [Fact]
         public void FavouritesLastAcrossStartsWithoutStaleEntries()
         {
-            string data = Directory.CreateTempSubdirectory().FullName;
+            string data = App.NewDataFolder();
             var device = App.Start(data);
             device.Run("tap 0", "tap 0", "tap 1", "click menu_favorites", "back", "back", "tap 1", "tap 1", "click menu_favorites");
             Application.Context.GetSharedPreferences("Favorites", FileCreationMode.Private).Edit().PutString("Slot2", "weg.html").PutInt("Count", 3).Commit();

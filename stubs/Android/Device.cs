@@ -69,6 +69,7 @@ namespace StandIn {
 		public long Clock { get; private set; }
 		public bool Landscape { get; private set; }
 		internal Resources Resources { get; } = new Resources();
+		MediaController ControllerOnScreen { get { return Controller != null && Controller.Context == Top ? Controller : null; } }
 
 		/// <summary>
 		/// Runs the app on the console: one command a line, the screen after each.
@@ -100,7 +101,7 @@ namespace StandIn {
 				case "click": Top.FindViewById<View>(Id(argument)).PerformClick(); break;
 				case "link": Find<WebView>().Follow(argument); break;
 				case "touch": Touch(0); break;
-				case "play": case "pause": Controller.Play(words[0] == "play"); break;
+				case "play": case "pause": if (ControllerOnScreen != null) ControllerOnScreen.Play(words[0] == "play"); break;
 				case "section": Find<ListView>().ScrollToSection(int.Parse(argument)); break;
 				case "search": Search(argument); break;
 				case "pick": Pick(int.Parse(argument)); break;
@@ -126,8 +127,8 @@ namespace StandIn {
 				if (Top.ContentView != null) {
 					Top.ContentView.Describe(lines);
 				}
-				if (Controller != null && Controller.Context == Top) {
-					Controller.Describe(lines);
+				if (ControllerOnScreen != null) {
+					ControllerOnScreen.Describe(lines);
 				}
 				if (menu != null) {
 					lines.Add((contextMenu ? "context menu: " : "menu: ") + menu);

@@ -238,6 +238,10 @@ namespace Android.Content.Res {
 		public string FileDescriptor { get; internal set; }
 		public long StartOffset { get { return 0; } }
 		public long Length { get; internal set; }
+
+		// The stand-in holds the asset's path, not an open descriptor: nothing to release.
+		public void Close() {
+		}
 	}
 
 	public enum Orientation {

@@ -59,6 +59,8 @@ namespace CyroTec.Tests
             favorites.Remove(all.Items[0]);
             Assert.Same(all.Items[1], favorites[0]);
             Assert.Equal(1, favorites.Count);
+            Assert.Equal("Einführungsphase", DataModel.CurrentDataSource.Name);
+            Assert.Same(favorites, DataModel.Favorites);
         }
 
         [Fact]

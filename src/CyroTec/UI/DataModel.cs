@@ -66,9 +66,8 @@ namespace CyroTec.UI {
 		public static LexDataSource CurrentDataSource {
 			get {
 				if (currentDataSource == null) {
-					Initialize();
 					// Defaults to the first registered volume.
-					currentDataSource = dataSources[0];
+					currentDataSource = DataSources[0];
 				}
 				return currentDataSource;
 			}

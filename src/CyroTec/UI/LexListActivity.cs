@@ -133,10 +133,14 @@ namespace CyroTec.UI {
 		}
 
 		/// <summary>
-		/// Throws for a section with no entries, since empty groups are never added to the index.
+		/// A section with no entries, which the index leaves out, starts where the next one does.
 		/// </summary>
 		public int GetPositionForSection(int section) {
-			return alphaIndex[section];
+			int position;
+			if (alphaIndex.TryGetValue(section, out position)) {
+				return position;
+			}
+			return section + 1 < dataSource.GroupKeys.Count ? GetPositionForSection(section + 1) : Count;
 		}
 
 		/// <summary>

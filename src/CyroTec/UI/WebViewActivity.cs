@@ -258,6 +258,7 @@ namespace CyroTec.UI
                 AssetFileDescriptor afd = this.Assets.OpenFd(fileName);
                 mediaPlayer = new MediaPlayer();
                 mediaPlayer.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
+                afd.Close();
                 mediaPlayer.Prepare();
                 mediaController.SetMediaPlayer(this);
                 mediaController.Show(0);

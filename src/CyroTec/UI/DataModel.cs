@@ -227,8 +227,8 @@ namespace CyroTec.UI {
 			int group = 0;
 
 			var stream = Android.App.Application.Context.Assets.Open(indexFile);
-			var el = XDocument.Load(stream);
-			foreach (var item in el.Descendants("entry")) {
+			var document = XDocument.Load(stream);
+			foreach (var item in document.Descendants("entry")) {
 				var lexEntry = new LexEntry((string)item.Attribute("name"), ((string)item).Trim(), (string)item.Attribute("src"), (string)item.Attribute("img"), (string)item.Attribute("media"));
 				this.Items.Add(lexEntry);
 				// Duplicate src values in one index file throw here.

@@ -169,10 +169,10 @@ namespace CyroTec.UI
                 }
                 foreach (string pair in args.Split(new char[] {'&'}, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    string[] b = pair.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (b.Length == 2)
+                    string[] keyAndValue = pair.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (keyAndValue.Length == 2)
                     {
-                        dict[b[0]] = b[1];
+                        dict[keyAndValue[0]] = keyAndValue[1];
                     }
                 }
 

@@ -49,8 +49,7 @@ namespace CyroTec.UI
                 return base.OnContextItemSelected(item);
             }
 
-            int itemId = item.ItemId;
-            if (itemId == Resource.String.menu_remove)
+            if (item.ItemId == Resource.String.menu_remove)
             {
                 // remove item from favorites
                 DataModel.Favorites.RemoveAt(info.Position);
